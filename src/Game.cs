@@ -300,8 +300,8 @@ class Game : MonoBehaviour
         // Pending mutagen is banked before CreateNewSolarSystem zeroes it. Swapping these two
         // steps would lose it.
         AddMutagen(_newMutagen);
-        _coins = 20d;
         CreateNewSolarSystem();
+        _coins = 20d;
         if (_resetGameDel != null)
         {
             _resetGameDel();
@@ -505,22 +505,11 @@ class Game : MonoBehaviour
         _newMutagen = saveData.newMutagen;
         _ruby = saveData.ruby;
 
-        // Seconds since the save. Boosted seconds are min(offline, remaining booster time), and
-        // that amount is taken off the booster. Example: 300 s offline with 120 s of boost gives
-        // 120 boosted and 0 left; 60 s offline gives 60 boosted and 60 left.
+        // Seconds since the save. The booster keeps its end time, so boosted seconds are
+        // min(offline, booster time left at the save). Example: 300 s offline with 120 s of boost
+        // left gives 120 boosted; 60 s offline gives 60 boosted.
         float timeInOfflineStart = (int)(GlobalTime - saveData.time);
-        float timeOfflineBoost = 0;
-        if (timeInOfflineStart > saveData.boosterSave.intTime)
-        {
-            timeOfflineBoost = saveData.boosterSave.intTime;
-            saveData.boosterSave.intTime = 0;
-        }
-        else
-        {
-            timeOfflineBoost = timeInOfflineStart;
-            saveData.boosterSave.intTime = (int)(saveData.boosterSave.intTime - timeInOfflineStart);
-        }
-        // The booster is restored only after its remaining time is reduced for the offline gap.
+        float timeOfflineBoost = Mathf.Clamp(saveData.boosterSave.intTime - saveData.time, 0, timeInOfflineStart);
         _booster.Init(saveData.boosterSave);
 
         _upgrader.Init(saveData.upgraderSave);
@@ -702,18 +691,7 @@ class Game : MonoBehaviour
             // Offline time is measured against the last known GlobalTime, not the time of the last
             // save.
             int timeInOffline = endOfflineTime - GlobalTime;
-            float timeOfflineBoost = 0;
-
-            if (timeInOffline > _booster.time)
-            {
-                timeOfflineBoost = _booster.time;
-                _booster.WithdrawTime(timeInOffline);
-            }
-            else
-            {
-                timeOfflineBoost = timeInOffline;
-                _booster.WithdrawTime(timeInOffline);
-            }
+            float timeOfflineBoost = Mathf.Clamp(_booster.time - GlobalTime, 0, timeInOffline);
 
             _offlineProfit = GetProfitPerTime(timeInOffline, timeOfflineBoost);
             _offlineTime = timeInOffline;

@@ -1,6 +1,12 @@
 using UnityEngine;
+using Scripts.Data;
 
 public class Tutorial {
+  public static class Step {
+    // The first boost after step 5, which opens the booster screen and grants a free charge.
+    public const int MULTIPLIER = 6;
+  }
+
   public static Tutorial instance;
   private int _step;
   private GameObject techGO;

@@ -29,7 +29,7 @@ public class UIMUpgradeRow : MonoBehaviour {
 
 		priceText.text = Scripts.Data.Data.GetValue(_upgrade.price);
 
-		if(_upgrade.eUpgradeMutagen == EUpgradeMutagen.MULTIPLIER)
+		if(_upgrade.eUpgradeMutagen == EUpgradeMutagen.PROFIT)
 		{
 			titleText.text = Localization.instance.Get("multMutagenTitle");
 			// "%1" in the localized text is replaced by the upgrade's profit value.

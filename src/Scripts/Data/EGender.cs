@@ -1,0 +1,9 @@
+namespace Scripts.Data
+{
+    public enum EGender
+    {
+        NONE,
+        MALE,
+        FEMALE
+    }
+}
