@@ -11,9 +11,6 @@ public class UISelectPlanetButton : MonoBehaviour
     public Text title;
 
     private Planet _planet;
-    private float _delay;
-    // 1 means no animation is running.
-    private float _progress = 1;
 
     /// <summary>
     /// The listener is added here, not in Start, so only the clones that get a planet listen,
@@ -34,31 +31,10 @@ public class UISelectPlanetButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Same grow-in as the planet entries: hidden until the delay has passed, then a quarter of a
-    /// second to full size.
+    /// Same grow-in as the planet entries.
     /// </summary>
     public void PlayOpenAnimation(float delay)
     {
-        _delay = delay;
-        _progress = 0;
-        transform.localScale = new Vector3(0, 0, 1);
-    }
-
-    void Update()
-    {
-        if (_progress >= 1) return;
-        if (_delay > 0)
-        {
-            _delay -= Time.deltaTime;
-            return;
-        }
-
-        _progress += Time.deltaTime * 4;
-        if (_progress > 1)
-        {
-            _progress = 1;
-        }
-        float s = 1 - Mathf.Pow(1 - _progress, 2);
-        transform.localScale = new Vector3(s, s, 1);
+        StartCoroutine(UISelectPlanetSingleOne.GrowIn(transform, delay));
     }
 }

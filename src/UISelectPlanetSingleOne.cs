@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Scripts.Data;
 using UnityEngine;
@@ -10,10 +11,6 @@ public class UISelectPlanetSingleOne : MonoBehaviour
 {
     public Image planetWater;
     public Image planetContents;
-
-    private float _delay;
-    // 1 means no animation is running.
-    private float _progress = 1;
 
     public void Init(EPlanet ePlanet, float y)
     {
@@ -31,27 +28,23 @@ public class UISelectPlanetSingleOne : MonoBehaviour
     /// </summary>
     public void PlayOpenAnimation(float delay)
     {
-        _delay = delay;
-        _progress = 0;
-        transform.localScale = new Vector3(0, 0, 1);
+        StartCoroutine(GrowIn(transform, delay));
     }
 
-    void Update()
+    /// <summary>
+    /// Shared with the planet buttons, which grow in the same way.
+    /// </summary>
+    public static IEnumerator GrowIn(Transform target, float delay)
     {
-        if (_progress >= 1) return;
-        if (_delay > 0)
+        target.localScale = new Vector3(0, 0, 1);
+        yield return new WaitForSeconds(delay);
+        for (float progress = 0; progress < 1; progress += Time.deltaTime * 4)
         {
-            _delay -= Time.deltaTime;
-            return;
+            // Eases out: fast at first, slowing down to scale 1.
+            float s = 1 - Mathf.Pow(1 - progress, 2);
+            target.localScale = new Vector3(s, s, 1);
+            yield return null;
         }
-
-        _progress += Time.deltaTime * 4;
-        if (_progress > 1)
-        {
-            _progress = 1;
-        }
-        // Eases out: fast at first, slowing down to scale 1.
-        float s = 1 - Mathf.Pow(1 - _progress, 2);
-        transform.localScale = new Vector3(s, s, 1);
+        target.localScale = new Vector3(1, 1, 1);
     }
 }
