@@ -145,15 +145,7 @@ public class Upgrader
     /// </summary>
     public int GetBiomeUpgrade(EBiome eBiome)
     {
-        int profit = 0;
-        foreach (Upgrade upgrade in _ownedUpgrades)
-        {
-            if (upgrade.biome == eBiome)
-            {
-                profit += upgrade.profit;
-            }
-        }
-        return profit;
+        return SumUpgradeProfit(eBiome);
     }
 
     /// <summary>
@@ -161,10 +153,15 @@ public class Upgrader
     /// </summary>
     public int GetBiomesUpgrade()
     {
+        return SumUpgradeProfit(null);
+    }
+
+    private int SumUpgradeProfit(EBiome? biome)
+    {
         int profit = 0;
         foreach (Upgrade upgrade in _ownedUpgrades)
         {
-            if (upgrade.biome == null)
+            if (upgrade.biome == biome)
             {
                 profit += upgrade.profit;
             }
@@ -197,18 +194,7 @@ public class Upgrader
     /// </summary>
     public int MutagenMult
     {
-        get
-        {
-            int mult = 1;
-            foreach (MutagenUpgrade mUpgrade in _ownedMUpgrades)
-            {
-                if (mUpgrade.eUpgradeMutagen == EUpgradeMutagen.PROFIT)
-                {
-                    mult += mUpgrade.profit;
-                }
-            }
-            return mult;
-        }
+        get { return 1 + SumMUpgradeProfit(EUpgradeMutagen.PROFIT); }
     }
 
     /// <summary>
@@ -216,18 +202,20 @@ public class Upgrader
     /// </summary>
     public int SpeedMult
     {
-        get
+        get { return SumMUpgradeProfit(EUpgradeMutagen.TIME); }
+    }
+
+    private int SumMUpgradeProfit(EUpgradeMutagen eUpgradeMutagen)
+    {
+        int profit = 0;
+        foreach (MutagenUpgrade mUpgrade in _ownedMUpgrades)
         {
-            int mult = 0;
-            foreach (MutagenUpgrade mUpgrade in _ownedMUpgrades)
+            if (mUpgrade.eUpgradeMutagen == eUpgradeMutagen)
             {
-                if (mUpgrade.eUpgradeMutagen == EUpgradeMutagen.TIME)
-                {
-                    mult += mUpgrade.profit;
-                }
+                profit += mUpgrade.profit;
             }
-            return mult;
         }
+        return profit;
     }
 
     public void BuyUpgradePairingChance()
