@@ -233,8 +233,8 @@ class Game : MonoBehaviour
     private void TryInit()
     {
         // GlobalTime is only truncated seconds since launch until getTime stores the server
-        // timestamp. This guard waits for that value.
-        if (GlobalTime > Time.deltaTime)
+        // timestamp in _timeOnStartGame. This guard waits for that value.
+        if (_timeOnStartGame > 0)
         {
             if (_isDebugProfiler || (mGPGSController != null && mGPGSController.IsAuthenticated))
             {

@@ -57,21 +57,24 @@ static class GameHost
         SceneManager.LoadScene(0);
         if (untilInited)
         {
-            RunUntil(() => Game.instance != null && Game.instance.isInited);
+            // As on a device, the time server answers before sign-in (1 s of game time): tiny
+            // frames until it has.
+            RunUntil(() => Game.instance != null && Game.instance.TimeOnStartGame != 0, 0.0001f);
+            RunUntil(() => Game.instance.isInited);
         }
         return Game.instance;
     }
 
     /// <summary>
-    /// Frames of 0.05 s until the condition holds; web requests answer in real time meanwhile.
+    /// Frames until the condition holds; web requests answer in real time meanwhile.
     /// </summary>
-    public static void RunUntil(Func<bool> condition)
+    public static void RunUntil(Func<bool> condition, float delta = 0.05f)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
             Assert.True(clock.Elapsed.TotalSeconds < 20, "timed out");
-            Player.Step(0.05f);
+            Player.Step(delta);
             Thread.Sleep(1);
         }
     }
