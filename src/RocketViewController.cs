@@ -120,7 +120,7 @@ public class RocketViewController : MonoBehaviour
 
         montain1.GetComponent<SpriteRenderer>().color = montain1Color;
 
-        Color montain2Color = new Color(montain1Color.r, montain1Color.g, montain1Color.g, 1);
+        Color montain2Color = new Color(montain1Color.r, montain1Color.g, montain1Color.b, 1);
 
         montain2Color.r = ((planetColors["sky_color"].r + montain2Color.r) / 2);
         montain2Color.g = ((planetColors["sky_color"].g + montain2Color.g) / 2);
@@ -249,7 +249,7 @@ public class RocketViewController : MonoBehaviour
 
         montain1.GetComponent<SpriteRenderer>().color = montain1Color;
 
-        Color montain2Color = new Color(montain1Color.r, montain1Color.g, montain1Color.g, 1);
+        Color montain2Color = new Color(montain1Color.r, montain1Color.g, montain1Color.b, 1);
 
         montain2Color.r = ((planetSkyColor.r + montain2Color.r) / 2);
         montain2Color.g = ((planetSkyColor.g + montain2Color.g) / 2);
