@@ -63,19 +63,13 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
 
         // Listeners added at run time are not copied by Instantiate, as in Unity.
         [NonSerialized] ButtonClickedEvent _onClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
-
-        // A click reaches the listeners only while the button is active, enabled and interactable.
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (enabled && gameObject.activeInHierarchy && interactable) onClick.Invoke();
-        }
     }
 
     public class Slider : Selectable
