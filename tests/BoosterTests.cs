@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Scripts.Data;
+using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.UI;
 using Xunit;
 
 public class BoosterTests
@@ -54,5 +57,41 @@ public class BoosterTests
         booster.Boost();
         Assert.InRange(booster.multiplier, 2, 4);
         Assert.Equal(5d * booster.multiplier, dna.profit);
+    }
+
+    [Fact]
+    public void TheBoostScreenRechargesThenBoostsWithTheScreensLocked()
+    {
+        Game game = GameHost.Start();
+        GameScene.Build();
+        BoosterViewController.instance = GameScene.Make<BoosterViewController>();
+        BoosterViewController.instance.cells = new List<BoosterCellController>();
+        UIBoostView view = new GameObject("Boost Screen").AddComponent<UIBoostView>();
+        view.boostButton = NewButton();
+        view.rubyButton = NewButton();
+        view.adButton = NewButton();
+        view.rubyPriceText = new GameObject("Price").AddComponent<Text>();
+        Button resetButton = NewButton();
+        resetButton.gameObject.AddComponent<Lockable>();
+        GameHost.Frames(0.1f);
+
+        Assert.False(view.boostButton.gameObject.activeSelf);
+        Assert.True(view.adButton.gameObject.activeSelf);
+        Assert.False(view.rubyButton.interactable);
+
+        game.AddRuby(Data.RechargeBoosterCost);
+        Assert.True(view.rubyButton.interactable);
+        view.rubyButton.onClick.Invoke();
+        Assert.True(view.boostButton.gameObject.activeSelf);
+        Assert.False(view.rubyButton.gameObject.activeSelf);
+
+        view.boostButton.onClick.Invoke();
+        Assert.Equal(4, game.booster.multiplier);
+        Assert.False(resetButton.interactable);
+    }
+
+    static Button NewButton()
+    {
+        return new GameObject("Button").AddComponent<Button>();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Scripts.Data;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -62,6 +63,21 @@ public class ShopTests
 
         Assert.Equal(5, game.ruby);
         GameHost.RunUntil(() => GameHost.ApiMethods().Contains("ad-for-ruby"));
+    }
+
+    [Fact]
+    public void InterstitialsWaitTheRestTime()
+    {
+        GameHost.Start();
+        int shown = Advertisement.Shown.Count(p => p == "video");
+
+        AdsController.instance.ShowAd();
+        AdsController.instance.ShowAd();
+        Assert.Equal(shown + 1, Advertisement.Shown.Count(p => p == "video"));
+
+        GameHost.Frames(Data.AdRestTime, 1f);
+        AdsController.instance.ShowAd();
+        Assert.Equal(shown + 2, Advertisement.Shown.Count(p => p == "video"));
     }
 
     [Fact]
