@@ -113,13 +113,6 @@ static class GameScene
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
-    public static GameObject Child(Component parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     public static void Build()
     {
         UIBottomPanel bottomPanel = Make<UIBottomPanel>();
