@@ -30,7 +30,7 @@ public class AudioController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sources whose playhead has reached the clip end are taken as finished. Removal happens in a
+	/// Sources that have stopped playing are taken as finished. Removal happens in a
 	/// second pass because the list cannot change during foreach.
 	/// </summary>
 	void ClearSources()
@@ -38,7 +38,7 @@ public class AudioController : MonoBehaviour
 		List<AudioSource> toRemove = new List<AudioSource> ();
 		foreach(AudioSource source in soundSources)
 		{
-			if (source.timeSamples == source.clip.samples) {
+			if (!source.isPlaying) {
 				toRemove.Add (source);
 			}
 		}

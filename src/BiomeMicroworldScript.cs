@@ -28,7 +28,6 @@ public class BiomeMicroworldScript : BiomeScript {
 	
 	void Update () {
         base.Update();
-        _phase += Time.deltaTime;
         int i = 0;
         foreach(SpriteRenderer layer in layers) {
             // Each deeper layer is phase-shifted by 0.6 and swings 1.1 units wider. Layer 0 swings

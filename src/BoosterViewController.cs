@@ -77,7 +77,7 @@ public class BoosterViewController : MonoBehaviour {
                         break;
                 }
             }
-            if (Input.GetMouseButtonDown(0)){
+            else if (Input.GetMouseButtonDown(0)){
                 _skipState = 2;
                 _rollTime = 9999;
             }
@@ -104,7 +104,7 @@ public class BoosterViewController : MonoBehaviour {
         while(nums.Count < 3) {
             int r = Random.Range(1, 15);
             if(!nums.Contains(r)) {
-                int pos = Random.Range(0, nums.Count);
+                int pos = Random.Range(0, nums.Count + 1);
                 nums.Insert(pos, r);
             }
         }

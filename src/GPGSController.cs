@@ -52,7 +52,7 @@ public class GPGSController
         }
         else
         {
-            Social.localUser.Authenticate(onSuccessAuthenticate);         
+            Game.instance.StartCoroutine(WaitForAuth());
         }
     }
 
@@ -91,6 +91,11 @@ public class GPGSController
 			if (status == SavedGameRequestStatus.Success)
 			{
 				savedGameClient.ReadBinaryData(game, (SavedGameRequestStatus sstatus, byte[] data) => {
+					if (sstatus != SavedGameRequestStatus.Success)
+					{
+						Debug.Log("error read save");
+						return;
+					}
 					_isOpenToSave = true;
 					Game.instance.LoadGame(data);
 				});

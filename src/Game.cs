@@ -143,6 +143,7 @@ class Game : MonoBehaviour
                 OnInternetConnection();
             }
         }
+        www.Dispose();
     }
 
     private void OnInternetConnection()
@@ -700,6 +701,7 @@ class Game : MonoBehaviour
             // Rebases the start time so GlobalTime matches the server clock from now on.
             _timeOnStartGame = endOfflineTime - (int)Time.time;
         }
+        www.Dispose();
     }
 
     public void AdReward()

@@ -81,6 +81,11 @@ public class PlanetViewController : BiomeScript {
         Biome.RegisterRemoveAnimal(RemoveAnimal);
     }
 
+    void OnDestroy() {
+        Biome.UnRegisterAddAnimal(AddAnimal);
+        Biome.UnRegisterRemoveAnimal(RemoveAnimal);
+    }
+
     // Update is called once per frame
     void Update() {
 

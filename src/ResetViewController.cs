@@ -51,9 +51,9 @@ public class ResetViewController : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the resting scene: explosion sprites, rays and smoke hidden, colours reapplied,
-    /// layout chosen for the current planet. It runs on Start, whenever the reset screen is
-    /// selected, and again once the animation ends.
+    /// Restores the resting scene: explosion sprites, rays and smoke hidden, their clones
+    /// destroyed, colours reapplied, layout chosen for the current planet. It runs on Start,
+    /// whenever the reset screen is selected, and again once the animation ends.
     /// </summary>
     public void OnShow()
     {
@@ -65,12 +65,12 @@ public class ResetViewController : MonoBehaviour
 
         if (_raysClone != null)
         {
-            _raysClone.SetActive(false);
+            Destroy(_raysClone);
         }
 
         if (_smokeClone != null)
         {
-            _smokeClone.SetActive(false);
+            Destroy(_smokeClone);
         }
 
         ReinitColors();
@@ -259,8 +259,8 @@ public class ResetViewController : MonoBehaviour
 
                 sun.transform.localScale = targetScale1;
 
-                // The smoke is cloned from the hidden template once, after 6 s. OnShow hides the
-                // clone later.
+                // The smoke is cloned from the hidden template once, after 6 s. OnShow destroys
+                // the clone later.
                 if (_animationPhase > 6 && !_stage4inited)
                 {
                     _stage4inited = true;

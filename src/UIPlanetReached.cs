@@ -35,8 +35,7 @@ public class UIPlanetReached : MonoBehaviour {
         {
             OnMoveNoNextPlanet();
         }
-
-        if (Input.touchCount > 0)
+        else if (Input.touchCount > 0)
         {
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {

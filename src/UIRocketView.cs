@@ -80,9 +80,7 @@ public class UIRocketView : MonoBehaviour
             launchButton.gameObject.SetActive(false);
         }
 
-        // This dereferences curentPlanet without the null check used above, so a current planet
-        // must exist at this point.
-        if (curentPlanet.IsBiomeOpened(EBiome.HUMAN))
+        if (curentPlanet != null && curentPlanet.IsBiomeOpened(EBiome.HUMAN))
         {
             humanRequired.SetActive(false);
             upgradeRocketUI.SetActive(true);

@@ -36,8 +36,8 @@ public class UIUpgradeView : MonoBehaviour
         Scripts.Data.Utils.ClearChildren(_container);
 
         int count = 0;
-        // Only the first ten are shown. If nothing is left to buy, minPrice keeps its previous
-        // value.
+        // Only the first ten are shown. If nothing is left to buy, no price is low enough.
+        minPrice = double.PositiveInfinity;
         foreach (Upgrade upg in _upgrader.NonOwnedUpgrades)
         {
             if (count < 10)

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using GooglePlayGames;
 using Stubs;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,6 +48,7 @@ static class GameHost
         }
         WebServer.ApiRequests.Clear();
         WebServer.FailingHosts.Clear();
+        PlayGamesPlatform.SignInFails = PlayGamesPlatform.ReadFails = false;
 
         string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(data);

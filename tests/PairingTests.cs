@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Reflection;
 using Scripts.Data;
+using UnityEngine;
 using Xunit;
 
 public class PairingTests
@@ -48,5 +50,24 @@ public class PairingTests
         Assert.Equal(EPairingResult.FAIL, dna.Paring(insect.Animals[0], dna.Animals[0]).eResult);
         Assert.Equal(4, dna.Animals.Count);
         Assert.Equal(6, earth.biomes.Count);
+    }
+
+    [Fact]
+    public void TheAnimalViewStopsListeningOnceDestroyed()
+    {
+        GameHost.Start();
+        PlanetViewController view = new GameObject("Planet View").AddComponent<PlanetViewController>();
+        view.animalsContiainer = new GameObject("Animals");
+        GameHost.Frames(0.1f);
+        FieldInfo onAdd = typeof(Biome).GetField("_onAddAnimalDel", BindingFlags.Static | BindingFlags.NonPublic);
+        FieldInfo onRemove = typeof(Biome).GetField("_onRemoveAnimalDel", BindingFlags.Static | BindingFlags.NonPublic);
+        Assert.NotNull(onAdd.GetValue(null));
+        Assert.NotNull(onRemove.GetValue(null));
+
+        Object.Destroy(view.gameObject);
+        GameHost.Frames(0.1f);
+
+        Assert.Null(onAdd.GetValue(null));
+        Assert.Null(onRemove.GetValue(null));
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using GooglePlayGames;
 using Scripts.Data;
 using UnityEngine;
 using Xunit;
@@ -127,5 +128,22 @@ public class SaveTests
             Assert.Equal(0d, game.coins);
             GameHost.RunUntil(() => GameHost.ApiMethods().Contains("start-new-game"));
         }
+    }
+
+    [Fact]
+    public void AFailedReadStartsNothingAndKeepsTheCloudSave()
+    {
+        GameHost.Start(data =>
+        {
+            File.WriteAllText(Path.Combine(data, "SaveGame.sav"), "kept");
+            PlayGamesPlatform.ReadFails = true;
+        }, untilInited: false);
+        GameHost.RunUntil(() => Game.instance != null && Game.instance.TimeOnStartGame != 0, 0.0001f);
+        GameHost.RunUntil(() => Game.instance.mGPGSController.IsAuthenticated);
+
+        GameHost.Frames(6);
+
+        Assert.False(Game.instance.isInited);
+        Assert.Equal("kept", File.ReadAllText(SavePath));
     }
 }

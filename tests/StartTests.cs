@@ -1,4 +1,5 @@
 using System.IO;
+using GooglePlayGames;
 using System.Linq;
 using Scripts.Data;
 using Xunit;
@@ -17,5 +18,19 @@ public class StartTests
         Assert.Equal(1, biome.level);
         Assert.Equal(0d, game.coins);
         GameHost.RunUntil(() => GameHost.ApiMethods().Contains("start-new-game"));
+    }
+
+    [Fact]
+    public void AFailedSignInIsAskedAgainASecondLater()
+    {
+        GameHost.Start(data => PlayGamesPlatform.SignInFails = true, untilInited: false);
+        GameHost.RunUntil(() => Game.instance != null && Game.instance.mGPGSController != null, 0.0001f);
+
+        GameHost.Frames(3);
+        Assert.InRange(PlayGamesPlatform.Instance.SignInAttempts, 2, 4);
+        Assert.False(Game.instance.isInited);
+
+        PlayGamesPlatform.SignInFails = false;
+        GameHost.RunUntil(() => Game.instance.isInited);
     }
 }

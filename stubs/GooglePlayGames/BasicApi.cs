@@ -25,7 +25,7 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3 }
+    public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3 }
 
     public enum ConflictResolutionStrategy { UseMostRecentlySaved = 3 }
 

@@ -19,6 +19,11 @@ namespace GooglePlayGames
         public readonly Dictionary<string, Achievement> Achievements = new Dictionary<string, Achievement>();
         public readonly List<KeyValuePair<string, long>> Scores = new List<KeyValuePair<string, long>>();
 
+        // For tests: while set, sign-in fails in the next frame (as offline or cancelled), and reading
+        // a saved game answers an internal error. Attempts count every sign-in asked for.
+        public static bool SignInFails, ReadFails;
+        public int SignInAttempts;
+
         bool _authenticated;
 
         // A fresh platform with nothing recorded.
@@ -38,7 +43,11 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            Player.After(1f, () => { _authenticated = true; callback(true); });
+            SignInAttempts++;
+            if (SignInFails)
+                Player.After(0f, () => callback(false));
+            else
+                Player.After(1f, () => { _authenticated = true; callback(true); });
         }
 
         public bool IsAuthenticated() { return _authenticated; }
@@ -93,7 +102,10 @@ namespace GooglePlayGames
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
             {
                 string path = PathOf(metadata);
-                completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : new byte[0]);
+                if (ReadFails)
+                    completedCallback(SavedGameRequestStatus.InternalError, null);
+                else
+                    completedCallback(SavedGameRequestStatus.Success, File.Exists(path) ? File.ReadAllBytes(path) : new byte[0]);
             }
 
             public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,

@@ -31,7 +31,7 @@ namespace Scripts.Data
                 _viewVariationId = viewVariationId;
             }
 
-            if (_biome.eBiome == EBiome.HERBIVORE && viewVariationId == 1 && _eGender == EGender.FEMALE)
+            if (_biome.eBiome == EBiome.HERBIVORE && _viewVariationId == 1 && _eGender == EGender.FEMALE)
             {
                 _viewVariationId = 101;
             }

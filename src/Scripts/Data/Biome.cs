@@ -10,7 +10,7 @@ namespace Scripts.Data
         {
             get
             {
-                if (Game.instance.GetCurrentPlanet().ePlanet == EPlanet.SUN && eBiome == EBiome.HUMAN)
+                if (planet.ePlanet == EPlanet.SUN && eBiome == EBiome.HUMAN)
                 {
                     return 6;
                 }
@@ -496,7 +496,6 @@ namespace Scripts.Data
         public void UnRegisterOnProfit(OnProfitHandler _del)
         {
             _onProfitDel -= _del;
-            _del();
         }
 
         public void UnRegisterOnUpdateData(OnUpdateDataHandler _del)
@@ -507,6 +506,11 @@ namespace Scripts.Data
         public static void UnRegisterAddAnimal(OnAddAnimalHandler _del)
         {
             _onAddAnimalDel -= _del;
+        }
+
+        public static void UnRegisterRemoveAnimal(OnRemoveAnimalHandler _del)
+        {
+            _onRemoveAnimalDel -= _del;
         }
 
         public delegate void OnProfitHandler();

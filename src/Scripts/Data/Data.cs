@@ -101,8 +101,8 @@ namespace Scripts.Data
         /// </summary>
         public static int[] MUpgradeProfitArray =
         {
-            1, 2, 3, 1, 4, 5, 6, 7, 8, 1, 9, 10, 11, 12, 13, 1, 14, 15, 16, 17, 18, 1, 19, 19,
-            20, 21, 22, 1, 23,
+            1, 2, 3, 1, 4, 5, 6, 7, 8, 1, 9, 10, 11, 12, 13, 1, 14, 15, 16, 17, 18, 1, 19, 20,
+            21, 22, 23, 1, 24,
         };
 
         public static double[] MUpgradePriceArray =
