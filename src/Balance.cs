@@ -66,8 +66,8 @@ public class Balance
 		float optimal = (1 - Mathf.Pow (1 - Math.Min (Math.Max (biome.level - (additivePl + 1), 0f) / (299 + additivePl * 3), 1f), 1.1f)) * (100 - mutationDecrease);
 
 		float pairingMutation = (mutationDecrease + optimal) * (Game.instance.upgrader.ParingChanceLevel + 1);
-		if ((int)biome.planet.ePlanet == 0) {
-			if((int)biome.eBiome == 0)
+		if (biome.planet.ePlanet == EPlanet.EARTH) {
+			if(biome.eBiome == EBiome.DNA)
 			{
 				pairingMutation = 100;
 			} else if (biome.eBiome == EBiome.VIRUS) {

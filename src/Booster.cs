@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Scripts.Data;
 
 public class Booster 
 {
@@ -37,7 +38,7 @@ public class Booster
 				Tutorial.GetInstance().SetProgress(Tutorial.Step.MULTIPLIER);
 			}
 
-			_time = 7200 + Game.instance.GlobalTime;
+			_time = Data.BoosterTime + Game.instance.GlobalTime;
 			
 		}
 		// One Boost uses up the charge. Without a charge it only notifies listeners.
@@ -66,7 +67,7 @@ public class Booster
 	//Buy a booster with ruby
 	public void RechargeRuby () 
 	{
-		if (Game.instance.WithdrawRuby(10)) {
+		if (Game.instance.WithdrawRuby(Data.RechargeBoosterCost)) {
 			OnRecharge();
 		}
 	}

@@ -630,9 +630,9 @@ class Game : MonoBehaviour
     {
         if (_offlineProfit > 0)
         {
-            // Absences over 1200 s (20 min) go through the income dialog; shorter ones are added
-            // directly. Both are cleared afterwards so they are applied only once.
-            if (_offlineTime > 1200)
+            // Absences over OfflineTimeForAd (20 min) go through the income dialog; shorter ones
+            // are added directly. Both are cleared afterwards so they are applied only once.
+            if (_offlineTime > Data.OfflineTimeForAd)
             {
                 _UIController.ShowMulIncomeDialog(_offlineProfit);
             }

@@ -37,8 +37,8 @@ public class UIDonateView : MonoBehaviour
     {
         setRemoveAdsActive(!Game.instance.isAdsRemoved);
 
-        RewindWeekGO.transform.Find("Ruby Button").Find("Text").GetComponent<Text>().text = 80.ToString();
-        ConvertMutagenGO.transform.Find("Ruby Button").Find("Text").GetComponent<Text>().text = 100.ToString();
+        RewindWeekGO.transform.Find("Ruby Button").Find("Text").GetComponent<Text>().text = Data.RewindWeekPrice.ToString();
+        ConvertMutagenGO.transform.Find("Ruby Button").Find("Text").GetComponent<Text>().text = Data.ConvertMutagenPrice.ToString();
 
         // Store prices are shown only once the IAP controller returns a price for product 1; until
         // then the text set in the scene stays in place.
@@ -105,8 +105,7 @@ public class UIDonateView : MonoBehaviour
         _upgrader = Game.instance.upgrader;
         _upgrader.RegisterOnUpdateDonateUpgradeHandler(Init);
 
-        // Must match the 5 rubies granted in AdWatched.
-        AdRubyText.text = 5.ToString();
+        AdRubyText.text = Data.RubyRewardForAd.ToString();
 
         UpgradePairingButton = UpgradePairingGO.transform.Find("Ruby Button").GetComponent<Button>();
         UpgradePairingButton.onClick.AddListener(OnUpgradePairingClick);
@@ -118,7 +117,7 @@ public class UIDonateView : MonoBehaviour
         // Rubies are withdrawn first; the conversion runs only when the withdrawal succeeds.
         ConvertMutagenButton.onClick.AddListener(delegate
         {
-            if (Game.instance.WithdrawRuby(100))
+            if (Game.instance.WithdrawRuby(Data.ConvertMutagenPrice))
             {
                 Game.instance.ConvertNewmutagen();
             }
@@ -145,10 +144,8 @@ public class UIDonateView : MonoBehaviour
             UpgradeMultiplierCoinsButton.interactable = Game.instance.ruby >= Data.UpgradeMultiplyCoinsPriceArray[_upgrader.MultiplierCoinsLevel];
         }
 
-        // 80 and 100 must match the amounts withdrawn in OnRewindWeekClick and in the convert
-        // listener.
-        RewindWeekButton.interactable = Game.instance.ruby >= 80;
-        ConvertMutagenButton.interactable = Game.instance.ruby >= 100;
+        RewindWeekButton.interactable = Game.instance.ruby >= Data.RewindWeekPrice;
+        ConvertMutagenButton.interactable = Game.instance.ruby >= Data.ConvertMutagenPrice;
 
         if (UpgradeBoosterGO.activeInHierarchy && _upgrader.BoosterLevel < Data.UpgradeBoosterPriceArray.Length)
         {
@@ -195,24 +192,23 @@ public class UIDonateView : MonoBehaviour
 
     void OnRewindWeekClick()
     {
-        if (Game.instance.WithdrawRuby(80))
+        if (Game.instance.WithdrawRuby(Data.RewindWeekPrice))
         {
             Game.instance.APIRequest("rewind-week", null);
-            // 604800 seconds is one week (7 * 24 * 3600).
-            Game.instance.RewindTime(604800f);
+            Game.instance.RewindTime(Data.WeekTime);
         }
     }
     public void OnWatchAd()
     {
         AdsController.instance.ShowRewardedAd(AdWatched);
-        // The API request is sent as soon as the ad is requested. The 5 rubies are added only in
+        // The API request is sent as soon as the ad is requested. The rubies are added only in
         // the AdWatched callback.
         Game.instance.APIRequest("ad-for-ruby", null);
     }
 
     void AdWatched()
     {
-        Game.instance.AddRuby(5);
+        Game.instance.AddRuby(Data.RubyRewardForAd);
     }
 
 }

@@ -87,7 +87,7 @@ namespace Scripts.Data
                 OnProfit();
             }
 
-            if (_animalTime >= 4f)
+            if (_animalTime >= Data.CreatingAnimalTime)
             {
                 _animalTime = 0;
                 AddAnimal();
@@ -101,7 +101,7 @@ namespace Scripts.Data
 
         public Animal AddAnimal(Vector2 position)
         {
-            if (_animalList.Count >= 6)
+            if (_animalList.Count >= Data.MaxAnimalInBiome)
             {
                 return null;
             }
@@ -236,14 +236,14 @@ namespace Scripts.Data
                 AudioController.PlaySound("good" + UnityEngine.Random.Range(1, 5), 1);
                 AudioController.MuffleMusic(0.1f, 0.5f, 1.5f);
 
-                if (_planet.ePlanet == 0)
+                if (_planet.ePlanet == EPlanet.EARTH)
                     if (newBiome.eBiome == EBiome.MULTICELLUAR)
                         if (Tutorial.GetInstance().IsStepRelevant(3))
                         {
                             Tutorial.GetInstance().SetProgress(3);
                             Game.instance.uiController.ShowDialog(Localization.instance.Get("tutorialStep2"));
                         }
-                if (_planet.ePlanet == 0)
+                if (_planet.ePlanet == EPlanet.EARTH)
                 {
                     if (newBiome.eBiome == EBiome.AMPHIBIAN)
                         if (Tutorial.GetInstance().IsStepRelevant(8))
@@ -252,7 +252,7 @@ namespace Scripts.Data
                             Game.instance.uiController.ShowDialog(Localization.instance.Get("tutorialStep3"));
                         }
                 }
-                if (_planet.ePlanet == 0)
+                if (_planet.ePlanet == EPlanet.EARTH)
                 {
                     if (newBiome.eBiome == EBiome.RODENT)
                         if (Tutorial.GetInstance().IsStepRelevant(12))
@@ -261,7 +261,7 @@ namespace Scripts.Data
                             Game.instance.uiController.ShowDialog(Localization.instance.Get("tutorialStep4"));
                         }
                 }
-                if (_planet.ePlanet == 0)
+                if (_planet.ePlanet == EPlanet.EARTH)
                 {
                     if (newBiome.eBiome == EBiome.HUMAN)
                         if (Tutorial.GetInstance().IsStepRelevant(17))

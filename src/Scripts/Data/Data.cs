@@ -12,7 +12,7 @@ namespace Scripts.Data
         public const int RubyRewardForAd = 5;
         public const int MaxAnimalInBiome = 6;
         /// <summary>
-        /// This is the index of the last biome slot.
+        /// The index of the first biome whose animals have genders.
         /// </summary>
         public const int StartGenderBiome = MaxAnimalInBiome - 1;
         public const int BoosterTime = 7200; // 2h

@@ -127,9 +127,9 @@ namespace Scripts.Data
                 return null;
             }
 
-            // The sixth biome and every later one (count >= 5) get the special bonus.
-            bool specialBonus = this._biomeList.Count >= 5;
-            Biome curBiome = new Biome((EBiome)this._biomeList.Count, this, specialBonus);
+            // The sixth biome and every later one (count >= StartGenderBiome) have genders.
+            bool isGender = this._biomeList.Count >= Data.StartGenderBiome;
+            Biome curBiome = new Biome((EBiome)this._biomeList.Count, this, isGender);
             this._biomeList.Add(curBiome);
             // Handlers see the biome after it is in the list, so biomes and GetLastOpenBiome
             // already include it.
@@ -138,8 +138,8 @@ namespace Scripts.Data
                 _addBiomeDel(curBiome);
             }
 
-            // Achievements are granted only for the planet whose enum value is 0.
-            if (this._ePlanet == 0)
+            // Achievements are granted only on Earth.
+            if (this._ePlanet == EPlanet.EARTH)
             {
                 switch(curBiome.eBiome)
                 {
