@@ -686,8 +686,8 @@ class Game : MonoBehaviour
         else
         {
             // Get the results:
-            JSONNode zscores = JSON.Parse(www.downloadHandler.text);
-            string timestamp = zscores["timestamp"].Value;
+            JSONNode json = JSON.Parse(www.downloadHandler.text);
+            string timestamp = json["timestamp"].Value;
             int endOfflineTime = int.Parse(timestamp);
             // Offline time is measured against the last known GlobalTime, not the time of the last
             // save.
@@ -811,8 +811,8 @@ class Game : MonoBehaviour
         else
         {
             // Get the results:
-            JSONNode zscores = JSON.Parse(www.downloadHandler.text);
-            string timestamp = zscores["timestamp"].Value;
+            JSONNode json = JSON.Parse(www.downloadHandler.text);
+            string timestamp = json["timestamp"].Value;
 
             _timeOnStartGame = int.Parse(timestamp);
 

@@ -319,8 +319,8 @@ public class ResetViewController : MonoBehaviour
     /// </summary>
     public void ReinitColors()
     {
-        var l_planet = Game.instance.GetCurrentPlanet();
-        Dictionary<string, Color> colors = Scripts.Data.Planet.GetColors(l_planet.ePlanet);
+        var planet = Game.instance.GetCurrentPlanet();
+        Dictionary<string, Color> colors = Scripts.Data.Planet.GetColors(planet.ePlanet);
 
         planetBody.color = colors["water"];
         planetSurface.color = colors["grass"];

@@ -77,7 +77,7 @@ public class RocketViewController : MonoBehaviour
         var planetColors = Scripts.Data.Planet.GetColors(planet.ePlanet);
 
         var planetGrassColor = planetColors["grass"];
-        var planetForestColor = planetColors["sky_color"];
+        var planetSkyColor = planetColors["sky_color"];
         var planetWaterColor = planetColors["water"];
 
         grass.GetComponent<SpriteRenderer>().color = planetGrassColor;
@@ -102,9 +102,9 @@ public class RocketViewController : MonoBehaviour
 
 
         planetColor.GetComponent<SpriteRenderer>().color = planetWaterColor;
-        planetInnerGlow.GetComponent<SpriteRenderer>().color = planetForestColor;
+        planetInnerGlow.GetComponent<SpriteRenderer>().color = planetSkyColor;
 
-        Color planetOutterGlowColor = new Color(planetForestColor.r, planetForestColor.g, planetForestColor.b, 0.3f);
+        Color planetOutterGlowColor = new Color(planetSkyColor.r, planetSkyColor.g, planetSkyColor.b, 0.3f);
 
         planetOutterGlow.GetComponent<SpriteRenderer>().color = planetOutterGlowColor;
         planetContenets.GetComponent<SpriteRenderer>().color = planetGrassColor;
@@ -137,8 +137,8 @@ public class RocketViewController : MonoBehaviour
     {
         var planetColors = Scripts.Data.Planet.GetColors(planet.ePlanet);
 
-        var planetForestColor = planetColors["sky_color"];
-        var planetForestGradientColor = planetColors["sky_gradient_color"];
+        var skyColor = planetColors["sky_color"];
+        var skyGradientColor = planetColors["sky_gradient_color"];
 
         var progress = value / 50000;
 
@@ -149,16 +149,16 @@ public class RocketViewController : MonoBehaviour
 
         var anti_progress = 1 - progress;
 
-        planetForestColor.r = planetForestColor.r * anti_progress + spaceColor.r * progress;
-        planetForestColor.g = planetForestColor.g * anti_progress + spaceColor.g * progress;
-        planetForestColor.b = planetForestColor.b * anti_progress + spaceColor.b * progress;
+        skyColor.r = skyColor.r * anti_progress + spaceColor.r * progress;
+        skyColor.g = skyColor.g * anti_progress + spaceColor.g * progress;
+        skyColor.b = skyColor.b * anti_progress + spaceColor.b * progress;
 
-        planetForestGradientColor.r = planetForestGradientColor.r * anti_progress + spaceGradientColor.r * progress;
-        planetForestGradientColor.g = planetForestGradientColor.g * anti_progress + spaceGradientColor.g * progress;
-        planetForestGradientColor.b = planetForestGradientColor.b * anti_progress + spaceGradientColor.b * progress;
+        skyGradientColor.r = skyGradientColor.r * anti_progress + spaceGradientColor.r * progress;
+        skyGradientColor.g = skyGradientColor.g * anti_progress + spaceGradientColor.g * progress;
+        skyGradientColor.b = skyGradientColor.b * anti_progress + spaceGradientColor.b * progress;
 
-        backgroundColor.GetComponent<SpriteRenderer>().color = planetForestColor;
-        backgroundGradient.GetComponent<SpriteRenderer>().color = planetForestGradientColor;
+        backgroundColor.GetComponent<SpriteRenderer>().color = skyColor;
+        backgroundGradient.GetComponent<SpriteRenderer>().color = skyGradientColor;
 
         Color starsColor = new Color(1, 1, 1, 0);
 

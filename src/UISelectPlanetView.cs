@@ -54,9 +54,9 @@ public class UISelectPlanetView : MonoBehaviour
                 Destroy(planet.gameObject);
             }
 
-            foreach (var planet in _buttonArray)
+            foreach (var button in _buttonArray)
             {
-                Destroy(planet.gameObject);
+                Destroy(button.gameObject);
             }
         }
 
@@ -74,11 +74,11 @@ public class UISelectPlanetView : MonoBehaviour
             if (planet != null && ePlanet != EPlanet.SUN) {
                 var go = Instantiate(planetPrefab);
                 go.GetComponent<RectTransform>().SetParent(planetPrefab.GetComponent<RectTransform>().parent, false);
-                var completenessPlanet = go.GetComponent<UISelectPlanetSingleOne>();
+                var planetEntry = go.GetComponent<UISelectPlanetSingleOne>();
                 // Entries step 160 down per list position, and skipped planets still advance the
                 // index. So Mercury (index 1) sits at -220 and Earth (index 3) at -540.
-                completenessPlanet.Init(ePlanet, -220 - 160 * ((float)index - 1));
-                _planetArray.Add(completenessPlanet);
+                planetEntry.Init(ePlanet, -220 - 160 * ((float)index - 1));
+                _planetArray.Add(planetEntry);
             }
             if (planet != null)
             {

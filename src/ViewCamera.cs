@@ -23,11 +23,11 @@ public class ViewCamera : MonoBehaviour
         var xAspect = 16f;
         var yAspect = 9f;
 
-        float SCRscrAspect = (float)Screen.height / (float)Screen.width;
+        float screenAspect = (float)Screen.height / (float)Screen.width;
 
-        float SCRnewSize = 9.6f / (xAspect / yAspect) * SCRscrAspect;
+        float newSize = 9.6f / (xAspect / yAspect) * screenAspect;
 
-        GetComponent<Camera>().orthographicSize = SCRnewSize;
+        GetComponent<Camera>().orthographicSize = newSize;
 
         Vector3 worldEdgeBottom = Camera.main.ScreenToWorldPoint(new Vector3(0, 0));
 
