@@ -163,8 +163,7 @@ public class AnimalScript : MonoBehaviour {
 				// fps gives speed = 1 + round(20 * 60 / 50) = 25, so about 1/26 of the gap is
 				// covered each frame.
 				float speed = 1 + Mathf.Round (distance / 0.5f * 10 / Time.deltaTime / 50f);
-				Vector3 newPos;
-				newPos = new Vector3 ();
+				Vector3 newPos = new Vector3 ();
 				newPos.x = (transform.localPosition.x * speed + targetPosition.x) / (speed + 1);
 				newPos.y = (transform.localPosition.y * speed + targetPosition.y) / (speed + 1);
 				newPos.z = transform.localPosition.z;
@@ -283,7 +282,7 @@ public class AnimalScript : MonoBehaviour {
 		if (Input.touchCount == 1) {
 			Touch touch = Input.GetTouch (0);
 
-			Vector3 touchPosition = Camera.main.ScreenToWorldPoint ((Vector3)touch.position);
+			Vector3 touchPosition = Camera.main.ScreenToWorldPoint (touch.position);
 			touchPosition.z = transform.position.z;
 
 			if (_parentBoxCollider.OverlapPoint (touchPosition)) {

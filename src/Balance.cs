@@ -58,7 +58,7 @@ public class Balance
 		// crowded is the biome's position within the EBiome list, from 0 up to just below 1.
 		// Earlier biomes get a higher base chance (up to 4).
 		float additivePl = (int)biome.planet.ePlanet * 8f;
-		float crowded = (float)((int)(biome.eBiome) / (float)(Enum.GetValues (typeof(EBiome)).Length));
+		float crowded = (int)biome.eBiome / (float)Enum.GetValues (typeof(EBiome)).Length;
 
 		float mutationDecrease = 1 + 3 * (1 - crowded);
 		// The level bonus starts above additivePl + 1 and reaches its full value about 299 + 3 *

@@ -20,7 +20,7 @@ public class BiomeGroundScript : BiomeScript {
         for(int i = 0; i < 15; i++) {
             // Clones are parented next to the prefab, so the prefab itself is also collected below
             // and then hidden.
-            GameObject go = Instantiate(grassPrefab) as GameObject;
+            GameObject go = Instantiate(grassPrefab);
             go.transform.SetParent(grassPrefab.transform.parent);
             go.transform.localPosition = new Vector3(Random.Range(-5f, 5f), Random.Range(-5f, 5f), 0);
         }

@@ -519,8 +519,7 @@ class Game : MonoBehaviour
         _planets.Clear();
         foreach (PlanetSave pSave in saveData.planetSaves)
         {
-            var planet = new Planet(pSave);
-            _planets.Add(planet);
+            _planets.Add(new Planet(pSave));
         }
 
         // Stored here rather than paid out, because the UI needed for the dialog is not loaded

@@ -57,15 +57,15 @@ public class Localization
         // Placeholders %1..%3 are replaced only for arguments that are non-null.
         string text = Get(key);
 
-        if (var1 != null && var1 != null)
+        if (var1 != null)
         {
             text = text.Replace("%1", var1.ToString());
         }
 
-        if (var2 != null && var2 != null)
+        if (var2 != null)
             text = text.Replace("%2", var2.ToString());
 
-        if (var3 != null && var3 != null)
+        if (var3 != null)
             text = text.Replace("%3", var3.ToString());
 
         return text;
@@ -99,11 +99,8 @@ public class Localization
 
             for (int j = 0; j < keys.Length && j < values.Length; j++)
             {
-                string keyText = values[j];
                 // Strips surrounding quotes and turns a literal backslash-n into a line break.
-                keyText = keyText.TrimStart(TRIM_CHARS).TrimEnd(TRIM_CHARS).Replace("\\n", "\n");
-                string value = keyText;
-                dictionary[keys[j]] = value;
+                dictionary[keys[j]] = values[j].TrimStart(TRIM_CHARS).TrimEnd(TRIM_CHARS).Replace("\\n", "\n");
             }
             list.Add(dictionary);
         }

@@ -95,7 +95,7 @@ public class PlanetViewController : BiomeScript {
         // Add and remove events fire for every biome, so animals outside the shown biome are
         // ignored.
         if(ReferenceEquals(_biome, animal.biome)) {
-            GameObject animalGO = Instantiate(_animalReferenceGO, animalsContiainer.transform) as GameObject;
+            GameObject animalGO = Instantiate(_animalReferenceGO, animalsContiainer.transform);
             animalGO.name = "Animal";
 
             var bounds = _collider.bounds;

@@ -60,7 +60,7 @@ public class RankWindow : MonoBehaviour {
 	}
 
 	public static void Show(){
-		GameObject g = (GameObject)GameObject.Instantiate (Resources.Load<GameObject> ("UI/Prefabs/Rank Window"));
+		GameObject g = GameObject.Instantiate (Resources.Load<GameObject> ("UI/Prefabs/Rank Window"));
 		// false keeps the prefab's local layout instead of preserving world position.
 		g.transform.SetParent (Game.instance.uiController.transform, false);
 	}

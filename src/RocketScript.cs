@@ -73,11 +73,9 @@ public class RocketScript : MonoBehaviour
                 targetY = 30f;
             }
 
-            Vector3 newScale;
-
             // This eases at 1/201 per frame, so large moves take many frames. Scale eases toward
             // the value read in Awake.
-            newScale = new Vector3()
+            Vector3 newScale = new Vector3()
             {
                 x = (transform.localScale.x * cameraSmooth + targetScale) / (cameraSmooth + 1),
                 y = (transform.localScale.y * cameraSmooth + targetScale) / (cameraSmooth + 1),
@@ -86,9 +84,7 @@ public class RocketScript : MonoBehaviour
 
             transform.localScale = newScale;
 
-            Vector3 newPosition;
-
-            newPosition = new Vector3()
+            Vector3 newPosition = new Vector3()
             {
                 x = transform.localPosition.x,
                 y = (transform.localPosition.y * cameraSmooth + targetY) / (cameraSmooth + 1),
@@ -97,9 +93,7 @@ public class RocketScript : MonoBehaviour
 
             transform.localPosition = newPosition;
 
-            Vector3 fixPosition;
-
-            fixPosition = new Vector3()
+            Vector3 fixPosition = new Vector3()
             {
                 x = fix.transform.localPosition.x,
                 y = 0,

@@ -92,8 +92,7 @@ public class UIBottomPanel : MonoBehaviour {
 		for (int i = 0; i < buttons.Count; ++i) {
 			if (i == index) {
 				// change button value
-				bool state = buttons [index].State;
-				state = !state;
+				bool state = !buttons [index].State;
 				buttons [index].setState (state);
 				// Turning tab i on opens screen i + 1. Turning it off returns to screen 0. All
 				// other tabs are cleared so at most one stays on.

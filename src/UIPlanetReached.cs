@@ -43,8 +43,7 @@ public class UIPlanetReached : MonoBehaviour {
             }
         }
 
-        Vector2 pos;
-        pos = new Vector2();
+        Vector2 pos = new Vector2();
         // Each frame y moves to 10/11 of its value, easing toward 0. The x position is always set
         // to 0.
         pos.y = main.GetComponent<RectTransform>().anchoredPosition.y * glideSpeed / (glideSpeed + 1);

@@ -72,7 +72,7 @@ public class UIResetView : MonoBehaviour
         
         // The shown profit is mutagen times MutagenMult, formatted as a percentage.
         profitText.text = "+" + Data.GetValue(Game.instance.mutagen * _upgrader.MutagenMult) + "%";
-        mutagenText.text = Data.GetValue(Game.instance.mutagen).ToString();
+        mutagenText.text = Data.GetValue(Game.instance.mutagen);
         newMutagenText.text = Localization.instance.Get("newMutagensInDestruction", Data.GetValue(Game.instance.newMutagen)).ToUpper();
     }
 

@@ -141,8 +141,6 @@ public class UIRocketView : MonoBehaviour
 
     public void UpdateStatus()
     {
-        Planet curentPlanet = Game.instance.GetCurrentPlanet();
-
         foreach (UIRocketUpgradeRow row in upgradeRows)
         {
             row.UpdateStatus();

@@ -77,7 +77,7 @@ public class UISelectPlanetView : MonoBehaviour
                 var planetEntry = go.GetComponent<UISelectPlanetSingleOne>();
                 // Entries step 160 down per list position, and skipped planets still advance the
                 // index. So Mercury (index 1) sits at -220 and Earth (index 3) at -540.
-                planetEntry.Init(ePlanet, -220 - 160 * ((float)index - 1));
+                planetEntry.Init(ePlanet, -220 - 160 * (index - 1));
                 _planetArray.Add(planetEntry);
             }
             if (planet != null)
@@ -86,7 +86,7 @@ public class UISelectPlanetView : MonoBehaviour
                 go.GetComponent<RectTransform>().SetParent(buttonPrefab.GetComponent<RectTransform>().parent, false);
                 // Buttons use the same 160 step starting from 530. The sun (index 0) gets an extra
                 // 50, so it sits at 740 and Mercury at 530.
-                go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 530 - 160 * ((float)index - 1) + (index == 0 ? 50 : 0));
+                go.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 530 - 160 * (index - 1) + (index == 0 ? 50 : 0));
                 var planetButton = go.GetComponent<UISelectPlanetButton>();
                 planetButton.Init(planet);
                 _buttonArray.Add(planetButton);

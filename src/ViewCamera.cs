@@ -23,7 +23,7 @@ public class ViewCamera : MonoBehaviour
         var xAspect = 16f;
         var yAspect = 9f;
 
-        float screenAspect = (float)Screen.height / (float)Screen.width;
+        float screenAspect = (float)Screen.height / Screen.width;
 
         float newSize = 9.6f / (xAspect / yAspect) * screenAspect;
 

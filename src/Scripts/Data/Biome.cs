@@ -202,8 +202,7 @@ namespace Scripts.Data
                 mult -= 1;
             }
 
-            var mult2 = Math.Pow(2, mult);
-            _profit *= mult2;
+            _profit *= Math.Pow(2, mult);
 
             if (_onUpdateDataDel != null)
             {
@@ -294,7 +293,7 @@ namespace Scripts.Data
                 }
                 else
                 {
-                    var bonusCoins = Data.CalcProfit((float)1) * 10 * UnityEngine.Random.Range(0.8f, 1.2f);
+                    var bonusCoins = Data.CalcProfit(1) * 10 * UnityEngine.Random.Range(0.8f, 1.2f);
                     if (bonusCoins < 1)
                     {
                         bonusCoins = 1;
@@ -331,8 +330,7 @@ namespace Scripts.Data
                 _ProfitTime = Mathf.Floor(_ProfitTime / 2);
                 tempStars -= 1;
             }
-            var mult = Math.Pow(2, tempStars);
-            _profit *= mult;
+            _profit *= Math.Pow(2, tempStars);
         }
 
         private int getStars()
@@ -395,14 +393,13 @@ namespace Scripts.Data
         {
             get
             {
-                var result = new BiomeSave()
+                return new BiomeSave()
                 {
                     eBiome = _eBiom,
                     level = _level,
                     isGender = _isGender,
                     isOpenToPairing = _isOpenToPairing
                 };
-                return result;
             }
         }
 

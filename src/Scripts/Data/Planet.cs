@@ -35,8 +35,7 @@ namespace Scripts.Data
             this._biomeList.Clear();
             foreach (BiomeSave biomeSave in planetSave.biomeSaves)
             {
-                Biome biome = new Biome(biomeSave, this);
-                _biomeList.Add(biome);
+                _biomeList.Add(new Biome(biomeSave, this));
             }
             // Cloned so that later upgrades don't write into the save object, and editing the save
             // doesn't change the planet.
