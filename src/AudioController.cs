@@ -84,7 +84,7 @@ public class AudioController : MonoBehaviour
 		}
 		AudioClip clip = Resources.Load<AudioClip> ("Sounds/" + soundName);
 		if (clip == null) {
-			Debug.LogError ("AudioController PlaySound error: Sounds/" + soundName + string.Empty);
+			Debug.LogError ("AudioController PlaySound error: Sounds/" + soundName);
 			return null;
 		}
 		// Each sound gets its own AudioSource on soundsGO, so sounds can overlap. Each source is
@@ -106,7 +106,7 @@ public class AudioController : MonoBehaviour
 	{
 		AudioClip clip = Resources.Load<AudioClip> ("Music/" + trackName);
 		if (clip == null) {
-			Debug.LogError ("AudioController LoopMusic error: Music/" + trackName + string.Empty);
+			Debug.LogError ("AudioController LoopMusic error: Music/" + trackName);
 			return;
 		}
 
